@@ -122,6 +122,13 @@ namespace QMX_INSTALL_NAME
             return ((m_Host == null) ? false : true);
         }
 
+        public bool Connect()
+        {
+            m_Client = new QvClient(m_Host);
+            m_IsConnected = true;
+            return m_IsConnected;
+        }
+
         public bool IsConnected()
         {
             return m_IsConnected;
