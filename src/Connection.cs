@@ -13,6 +13,7 @@ namespace QMX_INSTALL_NAME
         private string              m_Host;
         private bool                m_IsConnected;
         private QvClient            m_Client;
+        private string              m_LastError;
 
         private Connection(int ident)
         {
@@ -48,7 +49,9 @@ namespace QMX_INSTALL_NAME
 
         public static string GetLastError(int ident)
         {
-            return null;
+            Connection connection = GetConnection(ident);
+
+            return (connection != null) ? connection.m_LastError : null;
         }
 
         public IResultReader CreateReader(string table)
@@ -89,6 +92,7 @@ namespace QMX_INSTALL_NAME
             m_Host = null;
             if (init == null)
             {
+                m_LastError = "No connection string";
                 return false;
             }
 
@@ -105,6 +109,7 @@ namespace QMX_INSTALL_NAME
                 if (more_tokens.Length > 2)
                 {
                     // This is a serious error
+                    m_LastError = "Malformed '" + token + "' in the connection string";
                     return false;
                 }
                 else if (more_tokens.Length == 1)
@@ -119,6 +124,10 @@ namespace QMX_INSTALL_NAME
                 }
             }
 
+            if (m_Host == null)
+            {
+                m_LastError = "The connection string names no host";
+            }
             return ((m_Host == null) ? false : true);
         }
 
@@ -147,7 +156,7 @@ namespace QMX_INSTALL_NAME
 
         public int GetTableCount()
         {
-            return 1;
+            return TableDefs.GetTableCount();
         }
 
         public string GetTableName(int ix)

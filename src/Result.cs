@@ -13,6 +13,7 @@ namespace QMX_INSTALL_NAME
         private int         m_Ident;
         private Connection  m_Connection;
         private string      m_Table;
+        private string      m_LastError;
 
         IResultReader       m_Reader;
 
@@ -45,7 +46,9 @@ namespace QMX_INSTALL_NAME
 
         public static string GetLastError(int ident)
         {
-            return null;
+            Result result = GetResult(ident);
+
+            return (result != null) ? result.m_LastError : null;
         }
 
         public int GetIdent()
@@ -58,27 +61,36 @@ namespace QMX_INSTALL_NAME
             string[] tokens = null;
 
             tokens = Regex.Split(stmt.ToUpperInvariant(), @"\s+");
+            string refusal = "Not a SELECT * FROM <table> statement: " + stmt;
 
             if (tokens.Length != 4)
             {
+                m_LastError = refusal;
                 return false;
             }
 
             if (tokens[0] != "SELECT")
             {
+                m_LastError = refusal;
                 return false;
             }
             if (tokens[1] != "*")
             {
+                m_LastError = refusal;
                 return false;
             }
             if (tokens[2] != "FROM")
             {
+                m_LastError = refusal;
                 return false;
             }
 
             m_Table = tokens[3];
             m_Reader = m_Connection.CreateReader(m_Table);
+            if (m_Reader == null)
+            {
+                m_LastError = "Unknown table " + m_Table + ": " + stmt;
+            }
             return (m_Reader != null);
         }
 

@@ -100,6 +100,12 @@ namespace QMX_INSTALL_NAME
             return null;
         }
 
+        public static int GetTableCount()
+        {
+            Init();
+            return s_Tables.Count;
+        }
+
         public static TableDef GetTable(int ix)
         {
             Init();
