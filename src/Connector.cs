@@ -28,8 +28,10 @@ namespace QMX_INSTALL_NAME
 
         public static void Disconnect(int connection)
         {
-            Connection.GetConnection(connection).Disconnect();
-            Connection.GetConnection(connection).Free();
+            Connection c = Connection.GetConnection(connection);
+
+            c.Disconnect();
+            c.Free();
         }
 
         public static int GetTableCount(int connection)
