@@ -35,11 +35,9 @@ namespace QMX_INSTALL_NAME
 
         public static Connection GetConnection(int ident)
         {
-            Connection result;
             Connection connection = null;
 
-            result = (s_Connections.TryGetValue(ident, out connection) == true) ? connection : null;
-            return result;
+            return (s_Connections.TryGetValue(ident, out connection) == true) ? connection : null;
         }
 
         public static String ConnectWizard()
@@ -148,7 +146,7 @@ namespace QMX_INSTALL_NAME
             m_IsConnected = false;
             if (m_Client != null)
             {
-                ((IDisposable)m_Client).Dispose();
+                m_Client.Dispose();
                 m_Client = null;
             }
             return true;
@@ -202,10 +200,9 @@ namespace QMX_INSTALL_NAME
             return true;
         }
 
-        public string Ask(string name)
+        public string Ask(string question)
         {
-            string ret = m_Client.Execute(name);
-            return ret;
+            return m_Client.Execute(question);
         }
 
     };

@@ -37,11 +37,9 @@ namespace QMX_INSTALL_NAME
 
         public static Result GetResult(int ident)
         {
-            Result result;
-            Result res = null;
+            Result result = null;
 
-            result = (s_Results.TryGetValue(ident, out res) == true) ? res : null;
-            return result;
+            return (s_Results.TryGetValue(ident, out result) == true) ? result : null;
         }
 
         public static string GetLastError(int ident)
