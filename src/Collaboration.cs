@@ -24,9 +24,7 @@ namespace QMX_INSTALL_NAME
             writer.WriteElementString("Path", path);
             writer.WriteEndElement();
 
-            string s = strWriter.GetStringBuilder().ToString();
-
-            return s;
+            return strWriter.GetStringBuilder().ToString();
         }
     };
 }

@@ -17,9 +17,7 @@ namespace QMX_INSTALL_NAME
             writer.WriteAttributeString("method", "GetDocumentList");
             writer.WriteEndElement();
 
-            string s = strWriter.GetStringBuilder().ToString();
-
-            return s;
+            return strWriter.GetStringBuilder().ToString();
         }
 
         // The server's documents, one node each; DocList and the readers of each document's rows ask it here.
