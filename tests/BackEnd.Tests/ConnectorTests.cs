@@ -96,7 +96,7 @@ public class ConnectorTests
     [Theory]
     [InlineData("user=anna", "names no host")]
     [InlineData("host=a=b", "Malformed")]
-    public void ConnectionStringWithoutAHostIsRefusedWithItsReason(string init, string reason)
+    public void MalformedOrHostlessConnectionStringIsRefusedWithItsReason(string init, string reason)
     {
         int connection = Connector.Connect(init, null, null);
 
